@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class KeepMusic : MonoBehaviour
+{
+	void Start()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+
+	void Update()
+	{
+	}
+}
