@@ -77,7 +77,7 @@ public class NinePatch : MonoBehaviour
 		if (_FillCenter || needQuads)
 		{
 			var vertCount = (_FillCenter ? 4 : 0) + (needQuads ? 32 : 0);
-			var meshBuilder = new MeshBuilder(vertCount, vertCount / 2);
+			var meshBuilder = new MeshBuilder(vertCount, vertCount / 2, false, true);
 			if (_FillCenter)
 			{
 				AddQuad(meshBuilder, x1On0, y1On0, x2On0, y2On0, x1OnT, y1OnT, x2OnT, y2OnT);

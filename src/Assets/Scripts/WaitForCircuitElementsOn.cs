@@ -10,6 +10,21 @@ public class WaitForCircuitElementsOn : MonoBehaviour
 	
 	void Start ()
 	{
-		
+		StartCoroutine(WaitForElementsOnCr());
+	}
+
+	private System.Collections.IEnumerator WaitForElementsOnCr()
+	{
+		var hasBeenOn = new bool[_CircuitElements.Length];
+		while (true)
+		{
+			for (int i = 0; i < hasBeenOn.Length; i++)
+				hasBeenOn[i] = (_PulseIsOk && hasBeenOn[i]) || _CircuitElements[i].OutputState;
+			if (System.Array.TrueForAll(hasBeenOn, on => on))
+				break;
+			yield return null;
+		}
+		yield return new WaitForSeconds(_Delay);
+		_AllElementsOnEvent.Invoke();
 	}
 }

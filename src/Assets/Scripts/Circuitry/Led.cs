@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Led : CircuitElement
+{
+	internal override void ComputeOutput()
+	{
+		OutputState = GetInput(0);
+	}
+}

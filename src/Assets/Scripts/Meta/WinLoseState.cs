@@ -1,0 +1,5 @@
+public enum WinLoseState
+{
+	Win,
+	Lose
+}
