@@ -67,7 +67,7 @@ public class LiveWire : MonoBehaviour
             Vector3 aRotAxis = Camera.main.transform.forward;
             List<Vector3> tubePts = new List<Vector3>();
 
-            tubePts.AddRange(points.Take(hitPtIndex));
+            tubePts.AddRange(points.Take(hitPtIndex + 1));
             tubePts.Add(aHitPoint);
             ApplyBend(tubePts, aRotAxis);
             Mesh newTubeMesh = WireMeshBuilder.GenerateMesh(tubePts, segmentsBuilder.WireParameters.Diameter, segmentsBuilder.WireParameters.NumDivisions, false);
@@ -92,7 +92,7 @@ public class LiveWire : MonoBehaviour
                 float aStickOut = aInnerTubeStickOut * segmentsBuilder.WireParameters.Diameter;
 
                 tubePts.Clear();
-                tubePts.AddRange(innerTubePoints.Take(hitPtIndex));
+                tubePts.AddRange(innerTubePoints.Take(hitPtIndex + 1));
                 tubePts.Add(aHitPoint + aStickOut * Vector3.Normalize(aHitPoint - innerTubePoints[hitPtIndex]));
                 ApplyBend(tubePts, aRotAxis);
                 newTubeMesh = WireMeshBuilder.GenerateMesh(tubePts, segmentsBuilder.WireParameters.InnerDiameter, segmentsBuilder.WireParameters.NumDivisions, false);

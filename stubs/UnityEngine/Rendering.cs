@@ -81,7 +81,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView { get; set; } = 60;
+		const float _FieldOfView = 60;
 
 		public static Camera main
 		{
@@ -94,7 +94,7 @@ namespace UnityEngine
 			}
 		}
 
-		float FocalLength { get { return Screen.height * 0.5f / (float)Math.Tan(fieldOfView * Mathf.Deg2Rad * 0.5f); } }
+		float FocalLength { get { return Screen.height * 0.5f / (float)Math.Tan(_FieldOfView * Mathf.Deg2Rad * 0.5f); } }
 
 		public Ray ScreenPointToRay(Vector3 position)
 		{

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): time, input, screen, cursor, application, debug, prefs and random.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 namespace UnityEngine

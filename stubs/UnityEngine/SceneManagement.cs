@@ -19,7 +19,6 @@ namespace UnityEngine.SceneManagement
 		}
 
 		public string name { get { return _Data == null ? null : _Data.Name; } }
-		public int buildIndex { get { return _Data == null ? -1 : _Data.BuildIndex; } }
 		public bool isLoaded { get { return World.Loaded.Contains(_Data); } }
 
 		internal SceneData Data { get { return _Data; } }
@@ -31,7 +30,6 @@ namespace UnityEngine.SceneManagement
 		public static int sceneCountInBuildSettings { get { return World.BuildScenes.Count; } }
 
 		public static Scene GetSceneAt(int index) { return new Scene(World.Loaded[index]); }
-		public static Scene GetActiveScene() { return new Scene(World.Active); }
 
 		public static bool SetActiveScene(Scene scene)
 		{

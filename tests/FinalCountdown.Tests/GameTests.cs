@@ -24,7 +24,9 @@ public class GameTests
 	{
 		Play.Start();
 		Play.Click("New Game");
+		Assert.Equal(1, Play.Find("New Game").GetComponent<Animator>().GetLayerWeight(1));
 		Host.Wait(1.5f);
+		Assert.Equal(0, Play.Find("New Game").GetComponent<Animator>().GetLayerWeight(1));
 		Assert.Equal(new[] { "MetaGame", "IntroToCurrents" }, Play.LoadedScenes);
 		Assert.True(Play.Visible("Ready Screen"));
 		Assert.Equal("Intro to Currents", Play.Text("Ready Screen/Level Name"));
@@ -284,6 +286,21 @@ public class GameTests
 	}
 
 	[Fact]
+	public void ACutOnTheWiresFirstSegmentSplitsItsTubes()
+	{
+		Play.Level(3);
+		var wire = Play.Find<Wire>();
+		var liveWire = Object.FindObjectsOfType<LiveWire>()[0];
+		var points = wire.GetComponent<SegmentsBuilder>().GeneratedTubeOuterPoints;
+		liveWire.EndIndex = 1;
+		liveWire.transform.position = wire.transform.TransformPoint(Vector3.Lerp(points[0], points[1], 0.5f));
+		Host.Click(liveWire.gameObject);
+		Assert.True(wire.IsCut);
+		Assert.NotNull(wire.transform.Find("OuterPart1"));
+		Assert.NotNull(wire.transform.Find("OuterPart2"));
+	}
+
+	[Fact]
 	public void AWireThatIsNotCuttableStaysWhole()
 	{
 		Play.Level(3);
@@ -314,5 +331,53 @@ public class GameTests
 		Assert.True(signed);
 		Assert.Equal("Ada Byron Annabella Male", string.Join(" ", MetaGame.Instance.PlayerFirstName, MetaGame.Instance.PlayerLastName, MetaGame.Instance.PlayerNextOfKin, MetaGame.Instance.PlayerGender));
 		Assert.Null(Program.Find("Sign And Turn In"));
+	}
+
+	[Fact]
+	public void MenuButtonsSoundAndTakeTheirSprites_TheMusicIsKeptOutOfTheScenes()
+	{
+		Play.Start();
+		var newGame = Play.Find("New Game");
+		var continueButton = Play.Find("Continue");
+		Host.Hover(continueButton);
+		Host.Hover(newGame);
+		Host.Click(newGame);
+		Assert.Empty(Host.OneShots(continueButton.GetComponent<AudioSource>()));
+		Assert.Equal(new[] { "Hover", "Click" }, Host.OneShots(newGame.GetComponent<AudioSource>()).Select(c => c.name));
+
+		Host.Send(newGame, "OnValidate");
+		Assert.Equal("New Game Icon", Play.Find("New Game/Icon").GetComponent<Image>().sprite.name);
+
+		Assert.Equal("DontDestroyOnLoad", Play.Find("Music").scene.name);
+		Assert.Equal(new[] { "MetaGame" }, Play.LoadedScenes);
+	}
+
+	[Fact]
+	public void LevelPiecesFollowWatchAndDestroyThemselves_TheCameraTiltsOnceItsAnimationEnds()
+	{
+		Play.Start("IntroToCurrents");
+		var battery = Play.Find("Battery").transform;
+		Assert.Equal((Vector2)Camera.main.WorldToScreenPoint(battery.position), ((RectTransform)Play.Find("Battery Square").transform).anchoredPosition);
+		Assert.NotNull(Program.Find("Intro Flash"));
+		Play.Click("Switch");
+		Host.Wait(0.2f);
+		Assert.True(Play.Find<Buzzer>().OutputState);
+		Assert.False(Play.Visible("Buzzer Glow"));
+		Host.Wait(0.5f);
+		Assert.True(Play.Visible("Buzzer Glow"));
+		Host.Wait(1.5f);
+		Assert.Null(Program.Find("Intro Flash"));
+
+		var camera = Play.Find("Main Camera");
+		Host.Hover(Play.Find("Battery"));
+		Host.Step();
+		Assert.Equal(Quaternion.identity, camera.transform.localRotation);
+		Host.Send(camera, "TurnOff");
+		Host.Step();
+		Assert.False(camera.GetComponent<Animator>().enabled);
+		Assert.True(Vector3.Angle(Vector3.forward, camera.transform.forward) > 0.1f);
+
+		Play.Start("FirstBombWithAndGates");
+		Assert.Equal(0.6f, RenderSettings.ambientIntensity);
 	}
 }
