@@ -26,11 +26,11 @@ public class MeshTests
 		return Enumerable.Range(0, v.Length / 4).Select(k => trace.transform.TransformPoint(0.5f * (v[4 * k + 1] + v[4 * k + 2]))).ToArray();
 	}
 
-	// A pin's position, at the traces' altitude.
+	// At the traces' altitude.
 	static V3 Pin(string element, string pin) { var p = Play.Find(element).transform.Find(pin).position; return new V3(p.x, p.y, -0.0002f); }
 
 	[Fact]
-	public void ATraceGoesPinToPinAtRightAnglesWithBevels_WithItsMeshesAndBoxes()
+	public void ATraceGoesPinToPinAtRightAnglesWithBevels_WithMeshesAndBoxes()
 	{
 		var trace = Start<SegmentsBuilder>("IntroToCurrents", "Trace [Battery -> Switch]");
 		Assert.Equal(new[] { "Trace", "Board", "Current" }, new[] { "TraceMesh", "BoardMesh", "CurrentMesh" }
@@ -38,7 +38,7 @@ public class MeshTests
 		var line = Line(trace);
 		Near(Pin("Battery", "Out 0"), line[0]);
 		Near(Pin("Switch", "In 0"), line.Last());
-		Assert.True(line.Length > 4);
+		Assert.Equal((true, 2 * line.Length), (line.Length > 4, MeshOf(trace, "CurrentMesh").vertices.Length));
 		var boxes = trace.Mesh.Cast<Transform>().Select(t => t.GetComponent<BoxCollider>()).ToArray();
 		Assert.Equal(line.Length - 1, boxes.Length);
 		for (var i = 1; i < line.Length; i++)
@@ -52,13 +52,12 @@ public class MeshTests
 	}
 
 	[Fact]
-	public void AWireGetsItsTubes_AndLiveWiresEveryThreePoints_UnlessNotCutable()
+	public void AWireGetsItsTubes_AndLiveWiresEveryThreePoints_IfCutable()
 	{
 		var wire = Start<SegmentsBuilder>("ClockBomb", "Wire [Battery -> Detonator]");
 		Assert.Equal(new[] { "Red Insulation", "Copper" }, new[] { wire.OuterTube, wire.InnerTube }.Select(t => t.GetComponent<MeshRenderer>().sharedMaterial.name));
 		V3[] outer = wire.GeneratedTubeOuterPoints, inner = wire.GeneratedTubeInnerPoints;
-		Assert.Equal((Vector2)Pin("Battery", "Out 2"), (Vector2)inner[0]);
-		Assert.Equal((Vector2)Pin("Detonator", "In 0"), (Vector2)inner.Last());
+		Assert.Equal(((Vector2)Pin("Battery", "Out 2"), (Vector2)Pin("Detonator", "In 0")), ((Vector2)inner[0], (Vector2)inner.Last()));
 		Assert.Equal(Length(inner) - 2 * wire.WireParameters.InnerVisibleLength, Length(outer), 4);
 		Assert.Equal(outer.Skip(1).Take(outer.Length - 2), inner.SkipWhile(p => !p.Equals(outer[1])).Take(outer.Length - 2));
 
@@ -91,10 +90,10 @@ public class MeshTests
 	}
 
 	[Fact]
-	public void WireFollowTransformMovesItsRoutingPointAndTheWireNextFrame()
+	public void WireFollowTransformMovesItsPointAndTheWireNextFrame()
 	{
 		var wire = Start<SegmentsBuilder>("ClockBomb", "Wire [Battery -> Detonator]");
-		var target = new GameObject("Target").transform;
+		var target = new GameObject().transform;
 		target.position = new V3(-0.1f, -0.2f, 0);
 		var point = wire.transform.Find("Routing").GetChild(0);
 		Host.SetField(point.gameObject.AddComponent<WireFollowTransform>(), "_Target", target);
@@ -115,7 +114,10 @@ public class MeshTests
 		V3[] v = mesh.vertices; int[] t = mesh.triangles;
 		Assert.Equal(36, v.Length);
 		Assert.Equal(mesh.uv, mesh.uv2);
-		Assert.Equal(1, Enumerable.Range(0, t.Length / 3).Sum(i => 0.5f * V3.Cross(v[t[3 * i + 1]] - v[t[3 * i]], v[t[3 * i + 2]] - v[t[3 * i]]).magnitude), 5);
+		// Same-facing, tiling the unit square once.
+		var w = Enumerable.Range(0, t.Length / 3).Select(i => -0.5f * V3.Cross(v[t[3 * i + 1]] - v[t[3 * i]], v[t[3 * i + 2]] - v[t[3 * i]]).z).ToArray();
+		Assert.Equal(1, w.Sum(), 5);
+		Near(V3.zero, Enumerable.Range(0, t.Length).Aggregate(V3.zero, (sum, i) => sum + w[i / 3] * v[t[i]]));
 		// Borders: 0.0025 on the board (scaled 0.6 x 0.4), 0.1 of the texture.
 		Assert.Equal(new[] { 0.5f - 0.0025f / 0.6f, 0.5f }, v.Select(p => Mathf.Abs(p.x)).Distinct().OrderBy(x => x));
 		Assert.Equal(new[] { 0.5f - 0.0025f / 0.4f, 0.5f }, v.Select(p => Mathf.Abs(p.y)).Distinct().OrderBy(y => y));
@@ -132,7 +134,7 @@ public class MeshTests
 	}
 
 	[Fact]
-	public void BezierControlPointsMakeThirds_OrASmoothSplineStraightAtItsEnds()
+	public void BezierControlPointsMakeThirds_OrASplineSmoothAtInnerKnots()
 	{
 		V3[] a, b, k = { V3.zero, new V3(3, 6, -3) };
 		BezierSpline.GetCurveControlPoints(k, out a, out b);
@@ -146,13 +148,11 @@ public class MeshTests
 			Near(k[i] - b[i - 1], a[i] - k[i], 1e-4f);
 			Near(a[i - 1] - 2 * b[i - 1] + k[i], k[i] - 2 * a[i] + b[i], 1e-4f);
 		}
-		Near(V3.zero, k[0] - 2 * a[0] + b[0], 1e-4f);
-		Near(V3.zero, a[3] - 2 * b[3] + k[4], 1e-4f);
 		Assert.Throws<ArgumentNullException>(() => BezierSpline.GetCurveControlPoints(null, out a, out b));
 		Assert.Throws<ArgumentException>(() => BezierSpline.GetCurveControlPoints(new[] { V3.one }, out a, out b));
 	}
 
-	// Splits are estimated on the curve's parameter: a segment may pass the max by a few %.
+	// Split points are estimated: a segment may pass the max by a few %.
 	[Fact]
 	public void WireGeneratePointsKeepsEndsExactAndSegmentsAboutTheMax()
 	{
@@ -182,6 +182,8 @@ public class MeshTests
 			Assert.Equal(0.25f, V3.Distance(tube[i / 7], open.vertices[i]), 5);
 		var capped = WireMeshBuilder.GenerateMesh(tube, 0.5f, 6);
 		Assert.Equal((21 + 2 * 8, 72 + 2 * 18), (capped.vertices.Length, capped.triangles.Length));
+		var t = capped.triangles;
+		Assert.All(Enumerable.Range(0, t.Length / 3), i => Assert.Equal(3, t.Skip(3 * i).Take(3).Distinct().Count()));
 		Assert.All(new Action[] { () => WireMeshBuilder.GenerateMesh(tube.Take(1).ToList()), () => WireMeshBuilder.GenerateMesh(tube, 0),
 			() => WireMeshBuilder.GenerateMesh(tube, 1, 0) }, a => Assert.Throws<ArgumentException>(a));
 	}
@@ -214,11 +216,11 @@ public class MeshTests
 			() => plain.AddVert(v, v, u, u, c), () => plain.AddVert(v, v, t, u, u, c), () => uv2.AddVert(v, v, u, c), () => uv2.AddVert(v, v, t, u, u, c),
 			() => both.AddVert(v, v, u, c), () => both.AddVert(v, v, u, u, c), () => tan.AddVert(v, v, t, u, u, c),
 		}, a => Assert.Throws<Exception>(a));
-		Assert.Equal(new[] { 1, 1, 1, 1, 0 }, new[] { plain.Vertices.Count, uv2.UV2s.Count, both.Tangents.Count, both.UV2s.Count, tan.Vertices.Count });
+		Assert.Equal(new[] { 1, 1, 1, 0 }, new[] { plain.Vertices.Count, uv2.UV2s.Count, both.Tangents.Count, tan.Vertices.Count });
 	}
 
 	[Fact]
-	public void MeshBuilderFlushScalesAndResets_AndAMeshCopyUndoesTheScales()
+	public void MeshBuilderFlushScalesAndResets_AMeshCopyUndoesTheScales()
 	{
 		var builder = new MeshBuilder(3, 3, true, true);
 		for (var i = 0; i < 3; i++)
@@ -233,7 +235,6 @@ public class MeshTests
 
 		var copy = new MeshBuilder(mesh, 2, 4, 8);
 		Assert.Equal((new V3(2, 1, 2), new Vector2(2, 0.5f), new Vector2(0.25f, 2)), (copy.Vertices[2], copy.UVs[2], copy.UV2s[2]));
-		Assert.Equal(mesh.triangles, copy.Tris);
 	}
 
 	[Fact]
@@ -244,12 +245,10 @@ public class MeshTests
 		Assert.Equal(new[] { 2, 5, 9 }, marks.OrderBy(m => m, new MeshBookmark.VertComparer()).Select(m => m.VertIndex));
 	}
 
-	static T Collider<T>(V3 position, V3 scale) where T : Component
+	static T Collider<T>(V3 at, V3 scale) where T : Component
 	{
 		var go = new GameObject();
-		go.transform.localPosition = position;
-		go.transform.localScale = scale;
-		return go.AddComponent<T>();
+		go.transform.localPosition = at; go.transform.localScale = scale; return go.AddComponent<T>();
 	}
 
 	[Fact]

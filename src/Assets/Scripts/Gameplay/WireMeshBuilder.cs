@@ -486,7 +486,7 @@ public static class WireMeshBuilder
 
             for (int j = 0; j < aNumCircleDivisions; j++)
             {
-                int baseIndex = curVertexIndex - 1 - aNumCircleDivisions;
+                int baseIndex = curVertexIndex - 2 - aNumCircleDivisions;
                 builder.AddTriangle(curVertexIndex - 1, baseIndex + j, baseIndex + j + 1);
             }
         }
