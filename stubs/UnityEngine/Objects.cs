@@ -43,15 +43,10 @@ namespace UnityEngine
 			return World.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go._Components).OfType<T>().ToArray();
 		}
 
+		// The scripts instantiate game objects (prefabs) only.
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			if (original is GameObject go)
-				return (T)(Object)World.Clone(go, null);
-			if (original is Component c)
-				return (T)(Object)World.Clone(c.gameObject, null).GetComponent(c.GetType());
-			var copy = (T)original.MemberwiseClone();
-			copy.name = original.name + "(Clone)";
-			return copy;
+			return (T)(Object)World.Clone((GameObject)(Object)original, null);
 		}
 	}
 
@@ -101,7 +96,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return _Components.OfType<T>().FirstOrDefault(); }
-		public Component GetComponent(Type type) { return _Components.FirstOrDefault(type.IsInstanceOfType); }
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
