@@ -253,6 +253,43 @@ public class LevelTests
 		Assert.False(Play.Find<Detonator>().Detonated);
 	}
 
+	// The scene saves the loop charged: the XOR is on from the start, powering a 3 s timer into the detonator.
+	[Fact]
+	public void LoopBomb2_LostWhenItsTimerFires_WonWhenItsLoopWireIsCut()
+	{
+		System.Action<Circuit, LoopBomb2> build = (board, script) =>
+		{
+			var battery = Scenes.Element<ControlablePin>("Battery", board, new Vector2(-0.25f, 0), 0, 2);
+			Scenes.Set(battery, "_State", true);
+			script.XORGate = Scenes.Element<XORGate>("XOR Gate", board, new Vector2(-0.1f, 0), 2, 1);
+			var tap = Scenes.Element<Pin>("Tap", board, new Vector2(0, 0), 1, 2);
+			var timer = Scenes.Element<Timer>("Timer", board, new Vector2(0.1f, 0), 2, 1);
+			Scenes.Set(timer, "_Count", 60);
+			script.Detonator = Scenes.Element<Detonator>("Detonator", board, new Vector2(0.2f, 0), 2, 1);
+			Scenes.Connect(script.XORGate, 0, tap, 0);
+			var wire = Scenes.Link<Wire>(tap, 0, script.XORGate, 0);
+			Scenes.Connect(tap, 1, timer, 0);
+			Scenes.Connect(battery, 0, timer, 1);
+			Scenes.Connect(battery, 1, script.Detonator, 0);
+			Scenes.Connect(timer, 0, script.Detonator, 1);
+			foreach (var looped in new CircuitElement[] { script.XORGate, tap, wire })
+				looped.LastInputStates = new[] { new CircuitElement.InputState { State = true } };
+		};
+
+		Level(build);
+		Host.Wait(2.5f);
+		Assert.False(Play.Visible("Win Screen") || Play.Visible("Lose Screen"));
+		Play.Until(() => Play.Visible("Lose Screen"), 1);
+		Assert.True(Play.Find<Detonator>().Detonated);
+
+		Level(build);
+		Host.Wait(1);
+		Assert.False(Play.Visible("Win Screen") || Play.Visible("Lose Screen"));
+		Assert.True(Play.Find<Wire>().Cut());
+		Play.Until(() => Play.Visible("Win Screen"), 2);
+		Assert.False(Play.Find<Detonator>().Detonated);
+	}
+
 	[Fact]
 	public void ClockBomb2_LostWhenItsDetonatorFiresBeforeItsTimerRunsOut()
 	{

@@ -18,6 +18,7 @@ public abstract class CircuitElement : MonoBehaviour
 	protected virtual void Awake()
 	{
 		System.Array.Resize(ref LastInputStates, InputConnectors.Length);
+		ComputeOutput();
 	}
 
 	public void ForceLastInputState(int index, bool state)
