@@ -41,9 +41,9 @@ public class MeshBuilder
             new List<Vector3>(aPreviousMesh.vertices.Select(vert => vert/aScale));
         Normals = new List<Vector3>(aPreviousMesh.normals);
         UVs = new List<Vector2>(aPreviousMesh.uv.Select(uv => uv/aTextureScale));
-        if (aPreviousMesh.tangents != null)
+        if (aPreviousMesh.tangents != null && aPreviousMesh.tangents.Length > 0)
             Tangents = new List<Vector4>(aPreviousMesh.tangents);
-        if (aPreviousMesh.uv2 != null)
+        if (aPreviousMesh.uv2 != null && aPreviousMesh.uv2.Length > 0)
             UV2s = new List<Vector2>(aPreviousMesh.uv2.Select(uv => uv/aTextureScale2));
         Tris = new List<int>(aPreviousMesh.triangles);
         Colors = new List<Color32>(aPreviousMesh.colors32);

@@ -90,6 +90,18 @@ public class MeshTests
 	}
 
 	[Fact]
+	public void ATraceRebuiltWithoutBoardOrCurrentMaterialDropsThatMesh()
+	{
+		var trace = Start<SegmentsBuilder>("IntroToCurrents", "Trace [Switch -> Buzzer]");
+		Host.SetField(trace, "_BoardMaterial", null);
+		trace.UpdateSegments(true);
+		Assert.Equal((false, true), (trace.transform.Find("BoardMesh") != null, trace.transform.Find("CurrentMesh") != null));
+		Host.SetField(trace, "_AnimationMaterial", null);
+		trace.UpdateSegments(true);
+		Assert.Equal((false, true), (trace.transform.Find("CurrentMesh") != null, trace.transform.Find("TraceMesh") != null));
+	}
+
+	[Fact]
 	public void WireFollowTransformMovesItsPointAndTheWireNextFrame()
 	{
 		var wire = Start<SegmentsBuilder>("ClockBomb", "Wire [Battery -> Detonator]");
@@ -235,6 +247,18 @@ public class MeshTests
 
 		var copy = new MeshBuilder(mesh, 2, 4, 8);
 		Assert.Equal((new V3(2, 1, 2), new Vector2(2, 0.5f), new Vector2(0.25f, 2)), (copy.Vertices[2], copy.UVs[2], copy.UV2s[2]));
+	}
+
+	[Fact]
+	public void AMeshWithoutTangentsOrUv2ReopensAsAPlainBuilder()
+	{
+		var builder = new MeshBuilder(4, 2);
+		foreach (var p in new[] { V3.zero, V3.right, V3.up })
+			builder.AddVert(p, V3.forward, p, Color.white);
+		builder.AddTriangle(0, 2, 1);
+		var reopened = new MeshBuilder(builder.Flush());
+		reopened.AddVert(V3.one, V3.forward, Vector2.one, Color.white);
+		Assert.Equal(4, reopened.Flush().vertices.Length);
 	}
 
 	[Fact]

@@ -252,6 +252,7 @@ public class SegmentsBuilder : MonoBehaviour {
     void DestroyMeshGO(string aTransfName) {
         var transf = transform.Find(aTransfName);
         if (transf != null) {
+            DestroyImmediate(transf.gameObject);
         }
     }
     
