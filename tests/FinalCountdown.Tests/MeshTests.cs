@@ -252,13 +252,11 @@ public class MeshTests
 	[Fact]
 	public void AMeshWithoutTangentsOrUv2ReopensAsAPlainBuilder()
 	{
-		var builder = new MeshBuilder(4, 2);
-		foreach (var p in new[] { V3.zero, V3.right, V3.up })
-			builder.AddVert(p, V3.forward, p, Color.white);
-		builder.AddTriangle(0, 2, 1);
+		var builder = new MeshBuilder(1, 0);
+		builder.AddVert(V3.zero, V3.forward, Vector2.zero, Color.white);
 		var reopened = new MeshBuilder(builder.Flush());
 		reopened.AddVert(V3.one, V3.forward, Vector2.one, Color.white);
-		Assert.Equal(4, reopened.Flush().vertices.Length);
+		Assert.Equal(2, reopened.Flush().vertices.Length);
 	}
 
 	[Fact]
