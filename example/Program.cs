@@ -41,7 +41,10 @@ public static class Program
 		switch (command)
 		{
 		case "wait":
-			Host.Wait(float.Parse(argument, CultureInfo.InvariantCulture));
+			if (float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds))
+				Host.Wait(seconds);
+			else
+				Console.WriteLine(Usage);
 			return;
 		case "state":
 			Console.Write(State());

@@ -114,7 +114,7 @@ public static class Scenes
 		Set(metaGame, "_MainUI", ui);
 		BuildMainMenu(ui, metaGame);
 
-		var dialogLocations = new[] { "Left", "Right", "Center" };
+		var dialogLocations = new[] { "Left", "Center", "Right" };
 		for (var i = 0; i < dialogLocations.Length; i++)
 			Set(ui, "_" + dialogLocations[i] + "DialogBoxLoc", Ui(dialogLocations[i] + " Dialog Location", ui.transform, new Vector2(320 + 320 * i, 200)).transform);
 		foreach (var speaker in new[] { "HRLady", "Teacher", "FBIGuy" })

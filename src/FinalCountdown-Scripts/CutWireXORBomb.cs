@@ -31,7 +31,7 @@ public class CutWireXORBomb : GameScriptBehaviour
 			ArmedPin.SetState(false);
 		}
 
-		winLoseCallback(WinLoseState.Win);
+		winLoseCallback(DisarmPin.CurrentState ? WinLoseState.Win : WinLoseState.Lose);
 	}
 
 	private IEnumerator CutWireAfterExplanation()

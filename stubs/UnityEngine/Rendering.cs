@@ -62,6 +62,7 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh mesh { get; set; }
+		public Mesh sharedMesh { get { return mesh; } }
 	}
 
 	public class Renderer : Component

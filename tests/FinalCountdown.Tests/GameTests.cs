@@ -136,12 +136,31 @@ public class GameTests
 
 		Play.Click("Ready");
 		Play.Press(KeyCode.Escape);
+		Play.Click("Pause Menu/Replay");
+		Host.Wait(1.5f);
+		Play.Click("Ready");
+		Play.Press(KeyCode.Escape);
+		Host.Wait(0.5f);
+		Assert.True(MetaGame.Instance.IsPaused && Play.Visible("Pause Menu"));
 		Play.Click("Pause Menu/Menu");
 		Host.Wait(2);
 		Assert.True(Play.Visible("Main Menu") && Play.Visible("Menu Group"));
-		Assert.False(Play.Visible("Pause Menu") || Play.Visible("Level Menu"));
+		Assert.False(MetaGame.Instance.IsPaused || Play.Visible("Pause Menu") || Play.Visible("Level Menu"));
 		Assert.Equal(new[] { "MetaGame" }, Play.LoadedScenes);
 		Assert.Equal("Main Menu Theme", Play.Music.clip.name);
+	}
+
+	[Fact]
+	public void TheExampleAnswersAWaitWithoutSecondsWithItsCommands_AndGoesOn()
+	{
+		var output = new System.IO.StringWriter();
+		var console = System.Console.Out;
+		System.Console.SetIn(new System.IO.StringReader("wait soon\nclick New Game\n"));
+		System.Console.SetOut(output);
+		try { Program.Main(new string[0]); }
+		finally { System.Console.SetOut(console); }
+		Assert.Contains("> wait soon\ncommands: ", output.ToString().Replace("\r", ""));
+		Assert.EndsWith("End of input.", output.ToString().Trim());
 	}
 
 	[Fact]

@@ -315,28 +315,34 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void CutWireXORBomb_ItsWireIsCuttableAfterTheExplanations_CuttingItDisarms()
+	public void CutWireXORBomb_ItsWireIsCuttableAfterTheExplanations_CuttingItDisarms_TheWrongOneLoses()
 	{
-		Level<CutWireXORBomb>((board, script) =>
+		System.Action<Circuit, CutWireXORBomb> build = (board, script) =>
 		{
-			var battery = Scenes.Element<ControlablePin>("Battery", board, new Vector2(-0.25f, 0), 0, 2);
+			var battery = Scenes.Element<ControlablePin>("Battery", board, new Vector2(-0.25f, 0), 0, 4);
 			Scenes.Set(battery, "_State", true);
 			var xor = Scenes.Element<XORGate>("XOR Gate", board, new Vector2(0.05f, 0), 2, 1);
 			script.Wire = Scenes.Link<Wire>(battery, 0, xor, 0);
 			Scenes.Link<Trace>(battery, 1, xor, 1);
+			var wrong = Scenes.Element<XORGate>("Wrong XOR", board, new Vector2(0.05f, -0.1f), 2, 1);
+			Scenes.Link<Wire>(battery, 2, wrong, 0).name = "Wrong Wire";
+			Scenes.Link<Trace>(battery, 3, wrong, 1);
 			script.DisarmPin = Scenes.Element<Pin>("Disarm Pin", board, new Vector2(0.2f, 0.05f), 1, 0);
 			script.DetonatePin = Scenes.Element<Pin>("Detonate Pin", board, new Vector2(0.2f, -0.05f), 1, 0);
 			Scenes.Connect(xor, 0, script.DisarmPin, 0);
+			Scenes.Connect(wrong, 0, script.DetonatePin, 0);
 			script.DisarmedPin = Scenes.Element<ControlablePin>("Disarmed Pin", board, new Vector2(0.25f, 0.1f), 0, 0);
 			script.ArmedPin = Scenes.Element<ControlablePin>("Armed Pin", board, new Vector2(0.25f, -0.1f), 0, 0);
 			script.DisarmClip = Scenes.Asset<AudioClip>("Disarm");
 			script.gameObject.AddComponent<AudioSource>();
-		});
+		};
+		Level(build);
 		var script = Play.Find<CutWireXORBomb>();
 		Host.Wait(2);
 		foreach (var location in new[] { "Right", "Center", "Center" })
 		{
 			Assert.Equal(location + " Dialog Location", Play.Find("FBIGuy").transform.parent.name);
+			Assert.Equal(location == "Center", ((RectTransform)Play.Find("FBIGuy").transform.parent).anchoredPosition.x == UnityEngine.Screen.width / 2);
 			Assert.False(script.Wire.Cut());
 			Play.Click("FBIGuy/OK");
 			Host.Wait(0.2f);
@@ -348,6 +354,34 @@ public class LevelTests
 		Assert.True(script.DisarmedPin.CurrentState && !script.ArmedPin.CurrentState);
 		Assert.Equal(new[] { script.DisarmClip }, Host.OneShots(script.GetComponent<AudioSource>()));
 		Play.Until(() => Play.Visible("Win Screen"), 2);
+
+		Level(build);
+		Assert.True(Play.Find("Wrong Wire").GetComponent<Wire>().Cut());
+		Play.Until(() => Play.Visible("Lose Screen"), 2);
+		Assert.False(Play.Visible("Win Screen"));
+		Assert.True(Play.Find<CutWireXORBomb>().ArmedPin.CurrentState);
+	}
+
+	[Fact]
+	public void RotaryBomb_LostByItsDetonatePin()
+	{
+		Level<RotaryBomb>((board, script) =>
+		{
+			var battery = Scenes.Element<ControlablePin>("Battery", board, new Vector2(-0.25f, 0), 0, 1);
+			Scenes.Set(battery, "_State", true);
+			var wrong = Scenes.Element<Switch>("Wrong Switch", board, new Vector2(0, 0), 1, 1);
+			script.DisarmPin = Scenes.Element<Pin>("Disarm Pin", board, new Vector2(0.2f, 0.05f), 1, 0);
+			script.DetonatePin = Scenes.Element<Pin>("Detonate Pin", board, new Vector2(0.2f, -0.05f), 1, 0);
+			Scenes.Connect(battery, 0, wrong, 0);
+			Scenes.Connect(wrong, 0, script.DetonatePin, 0);
+			script.DisarmedPin = Scenes.Element<ControlablePin>("Disarmed Pin", board, new Vector2(0.25f, 0.1f), 0, 0);
+			script.ArmedPin = Scenes.Element<ControlablePin>("Armed Pin", board, new Vector2(0.25f, -0.1f), 0, 0);
+		});
+		Play.Click("FBIGuy/OK");
+		Play.Click("Wrong Switch");
+		Play.Until(() => Play.Visible("Lose Screen"), 2);
+		Assert.False(Play.Visible("Win Screen"));
+		Assert.True(Play.Find<RotaryBomb>().ArmedPin.CurrentState);
 	}
 
 	[Fact]

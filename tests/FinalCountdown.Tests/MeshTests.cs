@@ -73,6 +73,11 @@ public class MeshTests
 		wire.GetComponent<Wire>().Cutable = false;
 		wire.UpdateSegments(true);
 		Assert.Equal(0, wire.OuterTube.childCount);
+
+		wire.WireParameters.InnerDiameter = 0;
+		wire.UpdateSegments(true);
+		Assert.True(wire.InnerTube == null && wire.OuterTube != null);
+		Assert.Empty(wire.GeneratedTubeInnerPoints);
 	}
 
 	[Fact]
@@ -99,6 +104,11 @@ public class MeshTests
 		Host.SetField(trace, "_AnimationMaterial", null);
 		trace.UpdateSegments(true);
 		Assert.Equal((false, true), (trace.transform.Find("CurrentMesh") != null, trace.transform.Find("TraceMesh") != null));
+
+		var unplugged = Start<SegmentsBuilder>("IntroToCurrents", "Trace [Battery -> Switch]");
+		unplugged.GetComponent<Trace>().Outgoings[0] = new OutConnection();
+		unplugged.UpdateSegments(true);
+		Assert.Equal(0, unplugged.transform.Cast<Transform>().Count(t => t.name.EndsWith("Mesh")));
 	}
 
 	[Fact]
@@ -119,6 +129,7 @@ public class MeshTests
 	public void NinePatchRegenerateBuildsItsMeshAndMaterial()
 	{
 		var patch = Start<NinePatch>("IntroToCurrents", "Board Background");
+		var asset = patch.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material();
 		var red = new Color(1, 0, 0);
 		Host.SetField(patch, "_color", red);
 		Host.Send(patch.gameObject, "Regenerate");
@@ -142,7 +153,7 @@ public class MeshTests
 		Host.Send(patch.gameObject, "Regenerate");
 		Host.Step();
 		Assert.Equal(32, patch.GetComponent<MeshFilter>().mesh.vertices.Length);
-		Assert.True(material == null);
+		Assert.True(material == null && asset != null);
 	}
 
 	[Fact]

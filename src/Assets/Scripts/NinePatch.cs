@@ -113,9 +113,9 @@ public class NinePatch : MonoBehaviour
 		{
 			meshRenderer = gameObject.AddComponent<MeshRenderer>();
 		}
-		else
+		else if (meshRenderer.sharedMaterial != null && meshRenderer.sharedMaterial.name.EndsWith("(modified)"))
 		{
-			Destroy(meshRenderer.sharedMaterial);
+			DestroyImmediate(meshRenderer.sharedMaterial);
 		}
 		meshRenderer.sharedMaterial = material;
 		_CurrentGenScale = currentScale;

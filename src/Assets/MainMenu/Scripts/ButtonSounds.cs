@@ -41,6 +41,7 @@ public class ButtonSounds : MonoBehaviour,
 
 	public void OnPointerDown(PointerEventData ped)
 	{
-		_AudioSource.PlayOneShot(ClickSound);
+		if (_Button.IsInteractable() && ClickSound != null)
+			_AudioSource.PlayOneShot(ClickSound);
 	}
 }

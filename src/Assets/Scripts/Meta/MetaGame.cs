@@ -327,6 +327,7 @@ public class MetaGame : MonoBehaviourSingleton<MetaGame>
 	public System.Collections.IEnumerator PlayLevelCr(int levelIndex)
 	{
 		_CurrentLevel = levelIndex;
+		IsPaused = false;
 
 		var loadSceneAsync = LoadLevel(_CurrentLevel);
 		yield return loadSceneAsync;
@@ -433,7 +434,7 @@ public class MetaGame : MonoBehaviourSingleton<MetaGame>
 		FadeOutMusic(() =>
 		{
 			_MusicSoundSource.Stop();
-			FadeInMusicInstant(_InGameSnapshot);
+			FadeInMusicInstant(_DefaultSnapshot);
 			_MusicSoundSource.clip = _MainMenuMusic;
 			_MusicSoundSource.loop = true;
 			_MusicSoundSource.Play();
@@ -441,6 +442,7 @@ public class MetaGame : MonoBehaviourSingleton<MetaGame>
 			);
 
 		yield return _MainUI.BackgroundAppear();
+		IsPaused = false;
 		_MainUI.PauseMenuDisappear();
 		_MainUI.HideWinScreen();
 		_MainUI.HideLoseScreen();

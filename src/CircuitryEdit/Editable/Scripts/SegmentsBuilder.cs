@@ -95,6 +95,8 @@ public class SegmentsBuilder : MonoBehaviour {
                 DestroyImmediate(outerTubeTransf.gameObject);
             if (tubeTransf != null)
                 DestroyImmediate(tubeTransf.gameObject);
+            DestroyMeshGO(_BoardMeshName);
+            DestroyMeshGO(CurrentMeshName);
             return;
         }
 
@@ -242,6 +244,8 @@ public class SegmentsBuilder : MonoBehaviour {
         if (renderer == null)
             renderer = transf.gameObject.AddComponent<MeshRenderer>();
         
+        if (filter.sharedMesh != null)
+            DestroyImmediate(filter.sharedMesh);
         filter.mesh = aMesh;
         renderer.material = aMat;
         if (aNoShadows)
@@ -494,6 +498,9 @@ public class SegmentsBuilder : MonoBehaviour {
             // Generate inner tube too
             outerTube = WireMeshBuilder.GenerateMesh(pts, _WireParameters.InnerDiameter, _WireParameters.NumDivisions);
             AttachMeshToGO(_InnerTubeName, outerTube, _WireParameters.InnerMaterial);
+        } else {
+            DestroyMeshGO(_InnerTubeName);
+            _GeneratedTubeInnerPoints = new Vector3[0];
         }
 
         _GeneratedTubeOuterPoints = outerPts;

@@ -35,6 +35,6 @@ public class RotaryBomb : GameScriptBehaviour
 			ArmedPin.SetState (false);
 		}
 
-		winLoseCallback (WinLoseState.Win);
+		winLoseCallback (DisarmPin.CurrentState ? WinLoseState.Win : WinLoseState.Lose);
 	}
 }
