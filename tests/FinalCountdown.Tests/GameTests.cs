@@ -155,7 +155,7 @@ public class GameTests
 	{
 		var output = new System.IO.StringWriter();
 		var console = System.Console.Out;
-		System.Console.SetIn(new System.IO.StringReader("wait soon\nclick New Game\n"));
+		System.Console.SetIn(new System.IO.StringReader("wait soon\n"));
 		System.Console.SetOut(output);
 		try { Program.Main(new string[0]); }
 		finally { System.Console.SetOut(console); }
