@@ -7,16 +7,16 @@ public static class WireMeshBuilder
 {
     private static Vector3 CalculateBezierPoint(float t, Vector3 aP0, Vector3 aP1, Vector3 aP2, Vector3 aP3)
     {
-        float i = 1.0f - t;
-        float i2 = t * t;
-        float i3 = i * i;
-        float i4 = i3 * i;
-        float t4 = i2 * t;
+        float u = 1.0f - t;
+        float tt = t * t;
+        float uu = u * u;
+        float uuu = uu * u;
+        float ttt = tt * t;
 
-        Vector3 result = i4 * aP0;
-        result += 3.0f * i3 * t * aP1;
-        result += 3.0f * i * i2 * aP2;
-        result += t4 * aP3;
+        Vector3 result = uuu * aP0;
+        result += 3.0f * uu * t * aP1;
+        result += 3.0f * u * tt * aP2;
+        result += ttt * aP3;
 
         return result;
     }
