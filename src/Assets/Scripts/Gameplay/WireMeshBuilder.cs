@@ -347,7 +347,7 @@ public static class WireMeshBuilder
                 {
                     curLength -= newSegmentLength;
                     t0 += newSegmentLength;
-                    float t = (float)(sampleIndex + t0 / sampleLength) / numSampleSegments;
+                    float t = (sampleIndex + t0 / sampleLength) / numSampleSegments;
                     result.Add(CalculateBezierPoint(t, p0, p1, p2, p3));
 
                     --numSplits;
