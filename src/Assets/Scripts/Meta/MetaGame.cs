@@ -517,7 +517,7 @@ public class MetaGame : MonoBehaviourSingleton<MetaGame>
 	{
 		const float duration = 0.5f;
 		if (!CaptureMode)
-			_MasterMixer.TransitionToSnapshots(new[] {snapshot}, new[] {1.0f}, 0.5f);
+			_MasterMixer.TransitionToSnapshots(new[] {snapshot}, new[] {1.0f}, duration);
 		yield return new WaitForSeconds(duration);
 		if (fadedInAction != null)
 			fadedInAction();
