@@ -329,8 +329,7 @@ public class MetaGame : MonoBehaviourSingleton<MetaGame>
 		_CurrentLevel = levelIndex;
 		IsPaused = false;
 
-		var loadSceneAsync = LoadLevel(_CurrentLevel);
-		yield return loadSceneAsync;
+		yield return LoadLevel(_CurrentLevel);
 
 		SetCurrentLevelScript();
 		MonoBehaviourSingleton<CameraManager>.Instance.Blur(true);
