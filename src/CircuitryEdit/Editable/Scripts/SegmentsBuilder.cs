@@ -323,7 +323,7 @@ public class SegmentsBuilder : MonoBehaviour {
         if (_BoardMaterial != null) {
             var boardMesh = TraceMeshBuilder.GenerateBoardMesh(pts, -localNormal, _TraceWidth, _TraceThicknessPct);
             boardMesh.name = _BoardMeshName;
-            var boardTransf = AttachMeshToGO(_BoardMeshName, boardMesh, _BoardMaterial, true);
+            AttachMeshToGO(_BoardMeshName, boardMesh, _BoardMaterial, true);
         } else {
             DestroyMeshGO(_BoardMeshName);
         }
@@ -332,7 +332,7 @@ public class SegmentsBuilder : MonoBehaviour {
         if (_AnimationMaterial != null) {
             var currentMesh = TraceMeshBuilder.GenerateAnimationMesh(pts, -localNormal, _CurrentTraceWidth);
             currentMesh.name = CurrentMeshName;
-            var currentTransf = AttachMeshToGO(CurrentMeshName, currentMesh, _AnimationMaterial, true);
+            AttachMeshToGO(CurrentMeshName, currentMesh, _AnimationMaterial, true);
         } else {
             DestroyMeshGO(CurrentMeshName);
         }
