@@ -496,8 +496,8 @@ public class SegmentsBuilder : MonoBehaviour {
         
         if (trimmedPts != null) {
             // Generate inner tube too
-            outerTube = WireMeshBuilder.GenerateMesh(pts, _WireParameters.InnerDiameter, _WireParameters.NumDivisions);
-            AttachMeshToGO(_InnerTubeName, outerTube, _WireParameters.InnerMaterial);
+            var innerTube = WireMeshBuilder.GenerateMesh(pts, _WireParameters.InnerDiameter, _WireParameters.NumDivisions);
+            AttachMeshToGO(_InnerTubeName, innerTube, _WireParameters.InnerMaterial);
         } else {
             DestroyMeshGO(_InnerTubeName);
             _GeneratedTubeInnerPoints = new Vector3[0];
