@@ -61,22 +61,22 @@ public class LiveWire : MonoBehaviour
         // Cut segment where mouse cursor is
         if (outerTubeTransf != null)
         {
-            Vector3 aHitPoint = wire.transform.InverseTransformPoint(hitPt);
+            Vector3 localHitPoint = wire.transform.InverseTransformPoint(hitPt);
             result = true;
           
-            Vector3 aRotAxis = Camera.main.transform.forward;
+            Vector3 rotAxis = Camera.main.transform.forward;
             List<Vector3> tubePts = new List<Vector3>();
 
             tubePts.AddRange(points.Take(hitPtIndex + 1));
-            tubePts.Add(aHitPoint);
-            ApplyBend(tubePts, aRotAxis);
+            tubePts.Add(localHitPoint);
+            ApplyBend(tubePts, rotAxis);
             Mesh newTubeMesh = WireMeshBuilder.GenerateMesh(tubePts, segmentsBuilder.WireParameters.Diameter, segmentsBuilder.WireParameters.NumDivisions, false);
             InstantiateTube("OuterPart1", newTubeMesh, outerTubeTransf.GetComponent<MeshRenderer>().sharedMaterial, outerTubeTransf.parent);
 
             tubePts.Clear();
-            tubePts.Add(aHitPoint);
+            tubePts.Add(localHitPoint);
             tubePts.AddRange(points.Skip(hitPtIndex+1));
-            ApplyBend(tubePts, aRotAxis, true);
+            ApplyBend(tubePts, rotAxis, true);
             newTubeMesh = WireMeshBuilder.GenerateMesh(tubePts, segmentsBuilder.WireParameters.Diameter, segmentsBuilder.WireParameters.NumDivisions, false);
             InstantiateTube("OuterPart2", newTubeMesh, outerTubeTransf.GetComponent<MeshRenderer>().sharedMaterial, outerTubeTransf.parent);
 
@@ -89,20 +89,20 @@ public class LiveWire : MonoBehaviour
             hitPtIndex = System.Array.IndexOf(innerTubePoints, points[hitPtIndex]);
             if ((innerTubeTransf != null) && (hitPtIndex >= 0))
             {
-                float aStickOut = aInnerTubeStickOut * segmentsBuilder.WireParameters.Diameter;
+                float stickOut = aInnerTubeStickOut * segmentsBuilder.WireParameters.Diameter;
 
                 tubePts.Clear();
                 tubePts.AddRange(innerTubePoints.Take(hitPtIndex + 1));
-                tubePts.Add(aHitPoint + aStickOut * Vector3.Normalize(aHitPoint - innerTubePoints[hitPtIndex]));
-                ApplyBend(tubePts, aRotAxis);
+                tubePts.Add(localHitPoint + stickOut * Vector3.Normalize(localHitPoint - innerTubePoints[hitPtIndex]));
+                ApplyBend(tubePts, rotAxis);
                 newTubeMesh = WireMeshBuilder.GenerateMesh(tubePts, segmentsBuilder.WireParameters.InnerDiameter, segmentsBuilder.WireParameters.NumDivisions, false);
                 InstantiateTube("InnerPart1", newTubeMesh, innerTubeTransf.GetComponent<MeshRenderer>().sharedMaterial, 
                     innerTubeTransf.parent);
 
                 tubePts.Clear();
-                tubePts.Add(aHitPoint + aStickOut * Vector3.Normalize(aHitPoint - innerTubePoints[hitPtIndex + 1]));
+                tubePts.Add(localHitPoint + stickOut * Vector3.Normalize(localHitPoint - innerTubePoints[hitPtIndex + 1]));
                 tubePts.AddRange(innerTubePoints.Skip(hitPtIndex + 1));
-                ApplyBend(tubePts, aRotAxis, true);
+                ApplyBend(tubePts, rotAxis, true);
                 newTubeMesh = WireMeshBuilder.GenerateMesh(tubePts, segmentsBuilder.WireParameters.InnerDiameter, segmentsBuilder.WireParameters.NumDivisions, false);
                 InstantiateTube("InnerPart2", newTubeMesh, innerTubeTransf.GetComponent<MeshRenderer>().sharedMaterial, 
                     innerTubeTransf.parent);
