@@ -14,7 +14,7 @@ public class LiveWire : MonoBehaviour
         bool result = false;
         SegmentsBuilder segmentsBuilder = wire.GetComponent<SegmentsBuilder>();
         var points = segmentsBuilder.GeneratedTubeOuterPoints;
-        Ray mouseRay = Camera.main.ScreenPointToRay((Input.mousePosition));
+        Ray mouseRay = Camera.main.ScreenPointToRay(Input.mousePosition);
 
         // Find the closest segment
         float min_dist = float.MaxValue;
